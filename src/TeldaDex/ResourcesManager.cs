@@ -1,0 +1,14 @@
+using System;
+using System.Drawing;
+using System.IO;
+
+namespace TeldaDex
+{
+	internal static class ResourcesManager
+	{
+		public static Image LoadImageW( string name )
+		{
+			return Image.FromFile( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "res", name ) );
+		}
+	}
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using TeldaDex;
+using Xunit;
+
+public class TeldaDexTests
+{
+	const string UOKey = "SOFTWARE\\Origin Worlds Online\\Ultima Online\\1.0";
+	
+	string dir = Path.Combine( Path.GetTempPath(), Path.GetRandomFileName() );
+	WebAppBrowser browser = new WebAppBrowser();
+	List<string> answered = new List<string>();
+	
+	public TeldaDexTests()
+	{
+		Directory.CreateDirectory( dir );
+		File.WriteAllText( dir + "/info", "tos_text=Regole\npatches=\n" );
+		Registry.CurrentUser.DeleteSubKeyTree( "Software\\TeldaDex", false );
+		Registry.LocalMachine.CreateSubKey( UOKey ).DeleteValue( "ExePath", false );
+		Environment.SetEnvironmentVariable( "PATH", dir + ":" + Environment.GetEnvironmentVariable( "PATH" ) );
+		TeldaDexController.server = new Uri( dir + "/" ).AbsoluteUri;
+		TeldaDexController.updated = false;
+		TeldaDexController.LoadInfo();
+	}
+	
+	void Answer( Action action )
+	{
+		System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+		timer.Tick += delegate
+		{
+			foreach( Form form in Application.OpenForms.Cast<Form>().ToArray() )
+			{
+				answered.Add( form.Text + " " + string.Concat( form.Controls.OfType<WebAppBrowser>().Select( b => b.WebApp.GetType().Name ) ) );
+				if( form.Modal )
+					form.DialogResult = DialogResult.OK;
+				else
+					form.Close();
+			}
+		};
+		timer.Start();
+		action();
+		timer.Dispose();
+	}
+	
+	void Tool( string program )
+	{
+		File.WriteAllText( dir + "/" + program, "#!/bin/sh\necho \"$@\" >> " + dir + "/opened\n" );
+		Process.Start( "chmod", "+x " + dir + "/" + program ).WaitForExit();
+	}
+	
+	string Opened()
+	{
+		for( int i = 0; i < 50 && !File.Exists( dir + "/opened" ); ++i )
+			Thread.Sleep( 100 );
+		return File.ReadAllText( dir + "/opened" );
+	}
+	
+	void Show( Type page )
+	{
+		TeldaDexController.SetCurrentWebApp( browser );
+		Assert.IsType( page, browser.WebApp );
+	}
+	
+	[Fact]
+	public void MainOpensTheWindowWithTheTerms()
+	{
+		File.WriteAllText( dir + "/info", "tos_text=Nuove regole\n" );
+		Answer( Module1.Main );
+		Assert.Equal( "Nuove regole", TeldaDexController.info["tos_text"] );
+		Assert.Contains( "TeldaDex TosWebApp", answered );
+	}
+	
+	[Fact]
+	public void AcceptedTermsAreRemembered()
+	{
+		Show( typeof( TosWebApp ) );
+		browser.invokeEvent( 1 );
+		Assert.IsType<UOPathWebApp>( browser.WebApp );
+		Show( typeof( UOPathWebApp ) );
+	}
+	
+	[Fact]
+	public void TheInstallerOpensOnlyAWebLink()
+	{
+		Tool( "IEXPLORE.EXE" );
+		TeldaDexController.AcceptTOS();
+		foreach( string link in new[] { "file:///etc/passwd", "https://teldadex.example/uo" } )
+		{
+			TeldaDexController.info["installer_link"] = link;
+			Show( typeof( UOPathWebApp ) );
+			Answer( () => browser.invokeEvent( 1 ) );
+		}
+		Assert.Contains( "TeldaDex ", answered );
+		Assert.Equal( "https://teldadex.example/uo\n", Opened() );
+	}
+	
+	[Fact]
+	public void OnlyAGameFolderIsChosen()
+	{
+		TeldaDexController.AcceptTOS();
+		Show( typeof( UOPathWebApp ) );
+		TeldaDexController.UOPathSelectoCurrentFolder = dir;
+		Answer( () => browser.invokeEvent( 2 ) );
+		Assert.Contains( "TeldaDex ", answered );
+		Assert.IsType<UOPathWebApp>( browser.WebApp );
+		
+		File.WriteAllText( dir + "/client.exe", "" );
+		answered.Clear();
+		Answer( () => browser.invokeEvent( 2 ) );
+		Assert.DoesNotContain( "TeldaDex ", answered );
+		Assert.Equal( dir, TeldaDexController.Setting( "UOPath" ) );
+		Assert.IsType<PatcherWebApp>( browser.WebApp );
+	}
+	
+	[Fact]
+	public void TheDetectedFolderIsKeptOnlyWhileValid()
+	{
+		TeldaDexController.AcceptTOS();
+		Registry.LocalMachine.CreateSubKey( UOKey ).SetValue( "ExePath", dir + "/client.exe" );
+		File.WriteAllText( dir + "/client.exe", "" );
+		Show( typeof( UOPathConfirmWebApp ) );
+		File.Delete( dir + "/client.exe" );
+		browser.invokeEvent( 1 );
+		Assert.Null( TeldaDexController.Setting( "UOPath" ) );
+		Assert.IsType<UOPathWebApp>( browser.WebApp );
+		
+		File.WriteAllText( dir + "/client.exe", "" );
+		Show( typeof( UOPathConfirmWebApp ) );
+		browser.invokeEvent( 1 );
+		Assert.Equal( dir, TeldaDexController.Setting( "UOPath" ) );
+		Assert.IsType<PatcherWebApp>( browser.WebApp );
+	}
+}
