@@ -1,7 +1,11 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Net;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Microsoft.Win32;
+using TeldaDex;
 
 internal static class Module1
 {
@@ -25,23 +29,48 @@ internal static class Module1
 		browser.SetBounds( 0, 80, 500, 400 );
 		form.Controls.Add( browser );
 		
-		form.Shown += delegate { TeldaDex.LogoAnim.SetCurrentTarget( form.CreateGraphics(), 218, 8 ); };
+		form.Shown += delegate { LogoAnim.SetCurrentTarget( form.CreateGraphics(), 218, 8 ); };
 		form.FormClosed += delegate
 		{
-			TeldaDex.LogoAnim.UnsetCurrentTarget();
-			TeldaDex.LogoAnim.Deinit();
+			LogoAnim.UnsetCurrentTarget();
+			LogoAnim.Deinit();
 		};
 		
-		TeldaDex.TeldaDexController.LoadInfo();
-		TeldaDex.TeldaDexController.SetCurrentWebApp( browser );
+		TeldaDexController.LoadInfo();
+		TeldaDexController.SetCurrentWebApp( browser );
 		Application.Run( form );
 	}
 	
 	public static void patcher_thread()
 	{
+		string[] patches = TeldaDexController.info["patches"].Split( new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries );
+		WebClient client = new WebClient();
+		for( int i = (int)( TeldaDexController.Setting( "Patches" ) ?? 0 ); i < patches.Length; ++i )
+		{
+			Progress( i * 100 / patches.Length );
+			string file = Path.Combine( (string)TeldaDexController.Setting( "UOPath" ), patches[i] );
+			Directory.CreateDirectory( Path.GetDirectoryName( file ) );
+			client.DownloadFile( TeldaDexController.server + patches[i], file );
+			Registry.SetValue( TeldaDexController.Key, "Patches", i + 1 );
+		}
+		Progress( 100 );
+	}
+	
+	private static void Progress( int percent )
+	{
+		WebAppBrowser browser = PatcherWebApp.instance.Browser;
+		if( PatcherWebApp.ready )
+			browser.BeginInvoke( (MethodInvoker)delegate
+			{
+				if( browser.Document != null )
+					browser.Document.InvokeScript( "setProgress", new object[] { percent } );
+			} );
 	}
 	
 	public static void patcher_complete_thread()
 	{
+		WebAppBrowser browser = PatcherWebApp.instance.Browser;
+		TeldaDexController.updated = true;
+		browser.BeginInvoke( (MethodInvoker)delegate { TeldaDexController.SetCurrentWebApp( browser ); } );
 	}
 }

@@ -54,10 +54,18 @@ public class TeldaDexTests
 		Process.Start( "chmod", "+x " + dir + "/" + program ).WaitForExit();
 	}
 	
+	void Until( Func<bool> done )
+	{
+		for( int i = 0; i < 50 && !done(); ++i )
+		{
+			Application.DoEvents();
+			Thread.Sleep( 100 );
+		}
+	}
+	
 	string Opened()
 	{
-		for( int i = 0; i < 50 && !File.Exists( dir + "/opened" ); ++i )
-			Thread.Sleep( 100 );
+		Until( () => File.Exists( dir + "/opened" ) );
 		return File.ReadAllText( dir + "/opened" );
 	}
 	
@@ -135,5 +143,40 @@ public class TeldaDexTests
 		browser.invokeEvent( 1 );
 		Assert.Equal( dir, TeldaDexController.Setting( "UOPath" ) );
 		Assert.IsType<PatcherWebApp>( browser.WebApp );
+	}
+	
+	void Update()
+	{
+		Directory.CreateDirectory( dir + "/Razor/Macros" );
+		File.WriteAllText( dir + "/a", "A" );
+		File.WriteAllText( dir + "/Razor/Macros/b", "B" );
+		Directory.CreateDirectory( dir + "/game" );
+		File.WriteAllText( dir + "/game/client.exe", "" );
+		TeldaDexController.info["patches"] = "a,Razor/Macros/b";
+		TeldaDexController.AcceptTOS();
+		TeldaDexController.SetUOPath( dir + "/game" );
+		Show( typeof( PatcherWebApp ) );
+		browser.CreateControl();
+		browser.invokeEvent( 1 );
+		Until( () => 2.Equals( TeldaDexController.Setting( "Patches" ) ) );
+		Assert.Equal( "B", File.ReadAllText( dir + "/game/Razor/Macros/b" ) );
+	}
+	
+	[Fact]
+	public void TheUpdateSavesThePatchesThenShowsTheTools()
+	{
+		Update();
+		Assert.Equal( "A", File.ReadAllText( dir + "/game/a" ) );
+		browser.invokeEvent( 2 );
+		Until( () => browser.WebApp is ToolsWebApp );
+		Assert.IsType<ToolsWebApp>( browser.WebApp );
+	}
+	
+	[Fact]
+	public void OnlyPatchesNotYetCountedAreDownloaded()
+	{
+		Registry.SetValue( TeldaDexController.Key, "Patches", 1 );
+		Update();
+		Assert.False( File.Exists( dir + "/game/a" ) );
 	}
 }
