@@ -179,4 +179,26 @@ public class TeldaDexTests
 		Update();
 		Assert.False( File.Exists( dir + "/game/a" ) );
 	}
+	
+	[Fact]
+	public void TheToolsOpenTheFoldersWriteTheShortcutAndReapplyTheUpdates()
+	{
+		Tool( "explorer.exe" );
+		File.WriteAllText( dir + "/client.exe", "" );
+		TeldaDexController.AcceptTOS();
+		TeldaDexController.SetUOPath( dir );
+		TeldaDexController.updated = true;
+		Show( typeof( ToolsWebApp ) );
+		browser.invokeEvent( 1 );
+		Assert.Equal( Path.Combine( dir, "Razor", "Macros" ) + "\n", Opened() );
+		
+		string shortcut = Environment.GetFolderPath( Environment.SpecialFolder.DesktopDirectory ) + "/TeldaDex.url";
+		File.Delete( shortcut );
+		browser.invokeEvent( 3 );
+		Assert.Contains( "URL=" + new Uri( typeof( ToolsWebApp ).Assembly.Location ).AbsoluteUri + "\r\n", File.ReadAllText( shortcut ) );
+		
+		browser.invokeEvent( 5 );
+		Assert.Equal( 0, TeldaDexController.Setting( "Patches" ) );
+		Assert.IsType<PatcherWebApp>( browser.WebApp );
+	}
 }
