@@ -77,13 +77,15 @@ namespace TeldaDex
 		
 		public static unsafe void SetCurrentWebApp( WebAppBrowser browser )
 		{
-			string detected = Path.GetDirectoryName( (string)Registry.GetValue( "HKEY_LOCAL_MACHINE\\SOFTWARE\\Origin Worlds Online\\Ultima Online\\1.0", "ExePath", null ) );
 			BaseWebApp app;
 			
 			if( Setting( "TOS" ) == null )
 				app = new TosWebApp();
 			else if( !IsValidUODirectory( (string)Setting( "UOPath" ) ) )
+			{
+				string detected = Path.GetDirectoryName( (string)Registry.GetValue( "HKEY_LOCAL_MACHINE\\SOFTWARE\\Origin Worlds Online\\Ultima Online\\1.0", "ExePath", null ) );
 				app = IsValidUODirectory( detected ) ? (BaseWebApp)new UOPathConfirmWebApp( (sbyte *)Marshal.StringToHGlobalAnsi( detected ) ) : new UOPathWebApp();
+			}
 			else if( !updated )
 				app = new PatcherWebApp();
 			else
