@@ -44,11 +44,12 @@ internal static class Module1
 	public static void patcher_thread()
 	{
 		string[] patches = TeldaDexController.info["patches"].Split( new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries );
+		string uoPath = (string)TeldaDexController.Setting( "UOPath" );
 		WebClient client = new WebClient();
 		for( int i = (int)( TeldaDexController.Setting( "Patches" ) ?? 0 ); i < patches.Length; ++i )
 		{
 			Progress( i * 100 / patches.Length );
-			string file = Path.Combine( (string)TeldaDexController.Setting( "UOPath" ), patches[i] );
+			string file = Path.Combine( uoPath, patches[i] );
 			Directory.CreateDirectory( Path.GetDirectoryName( file ) );
 			client.DownloadFile( TeldaDexController.server + patches[i], file );
 			Registry.SetValue( TeldaDexController.Key, "Patches", i + 1 );
