@@ -32,6 +32,7 @@ internal static class Module1
 		form.Shown += delegate { LogoAnim.SetCurrentTarget( form.CreateGraphics(), 218, 8 ); };
 		form.FormClosed += delegate
 		{
+			PatcherWebApp.ready = false;
 			LogoAnim.UnsetCurrentTarget();
 			LogoAnim.Deinit();
 		};
