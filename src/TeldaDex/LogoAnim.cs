@@ -34,8 +34,8 @@ namespace TeldaDex
 			
 			Module1.timeBeginPeriod( 48 );
 			
+			using( Image img = ResourcesManager.LoadImageW( "LogoAnim" ) )
 			{
-				Image img = ResourcesManager.LoadImageW( "LogoAnim" );
 				for(int i = 0; i < 76; ++i)
 				{
 					img.SelectActiveFrame( System.Drawing.Imaging.FrameDimension.Time, i );
@@ -53,10 +53,12 @@ namespace TeldaDex
 			if( !inited ) return;
 			inited = false;
 			
+			foreach( Bitmap frame in bufferedFrames ) frame.Dispose();
 			bufferedFrames = null;
 			
 			Module1.timeEndPeriod( 48 );
 			animTimer.Stop();
+			animTimer.Tick -= new System.EventHandler(timerEventProcessor);
         }
 
         public static void SetCurrentTarget(Graphics graphicsRef, int X, int Y)
