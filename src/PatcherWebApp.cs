@@ -36,7 +36,7 @@ internal class PatcherWebApp : BaseWebApp
 			
 			patcherThreadMutex = new Mutex();
 			
-			Thread thr = new Thread(new ThreadStart(Module1.patcher_thread));
+			Thread thr = new Thread(new ThreadStart(Program.patcher_thread));
 			patcherThread = thr;
 			thr.Start();
 		}
@@ -49,7 +49,7 @@ internal class PatcherWebApp : BaseWebApp
 			if(patcherThreadMutex != null)
 				patcherThreadMutex.Dispose();
 			
-			Thread thr = new Thread(new ThreadStart(Module1.patcher_complete_thread));
+			Thread thr = new Thread(new ThreadStart(Program.patcher_complete_thread));
 			thr.Start();
 		}
 	}

@@ -79,7 +79,7 @@ public class TeldaDexTests
 	public void MainOpensTheWindowWithTheTerms()
 	{
 		File.WriteAllText( dir + "/info", "tos_text=Nuove regole\n" );
-		Answer( Module1.Main );
+		Answer( Program.Main );
 		Assert.Equal( "Nuove regole", TeldaDexController.info["tos_text"] );
 		Assert.Contains( "TeldaDex TosWebApp", answered );
 	}

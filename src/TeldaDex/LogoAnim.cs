@@ -32,7 +32,7 @@ namespace TeldaDex
 			
 			bufferedFrames = new Bitmap[76];
 			
-			Module1.timeBeginPeriod( 48 );
+			Program.timeBeginPeriod( 48 );
 			
 			using( Image img = ResourcesManager.LoadImageW( "LogoAnim" ) )
 			{
@@ -56,7 +56,7 @@ namespace TeldaDex
 			foreach( Bitmap frame in bufferedFrames ) frame.Dispose();
 			bufferedFrames = null;
 			
-			Module1.timeEndPeriod( 48 );
+			Program.timeEndPeriod( 48 );
 			animTimer.Stop();
 			animTimer.Tick -= new System.EventHandler(timerEventProcessor);
         }

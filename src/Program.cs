@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using TeldaDex;
 
-internal static class Module1
+internal static class Program
 {
 	[DllImport( "winmm.dll" )]
 	public static extern uint timeBeginPeriod( uint period );
