@@ -34,7 +34,7 @@ namespace TeldaDex
 			
 			Program.timeBeginPeriod( 48 );
 			
-			using( Image img = ResourcesManager.LoadImageW( "LogoAnim" ) )
+			using( Image img = ResourcesManager.LoadImage( "LogoAnim" ) )
 			{
 				for(int i = 0; i < 76; ++i)
 				{

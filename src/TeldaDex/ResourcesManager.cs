@@ -6,7 +6,7 @@ namespace TeldaDex
 {
 	internal static class ResourcesManager
 	{
-		public static Image LoadImageW( string name )
+		public static Image LoadImage( string name )
 		{
 			return Image.FromFile( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "res", name ) );
 		}
