@@ -28,7 +28,7 @@ internal class UOPathConfirmWebApp : BaseWebApp
 		}
 		else if(eventId == 2 && TeldaDex.TeldaDexController.ShowUOPathSelectionDialog())
 		{
-			TeldaDex.TeldaDexController.SetUOPath( TeldaDex.TeldaDexController.UOPathSelectoCurrentFolder );
+			TeldaDex.TeldaDexController.SetUOPath( TeldaDex.TeldaDexController.UOPathSelectorCurrentFolder );
 			TeldaDex.TeldaDexController.SetCurrentWebApp( Browser );
 		}
 	}

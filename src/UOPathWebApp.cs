@@ -48,7 +48,7 @@ internal class UOPathWebApp : BaseWebApp
 		}
 		else if(eventId == 2 && TeldaDex.TeldaDexController.ShowUOPathSelectionDialog())
 		{
-			TeldaDex.TeldaDexController.SetUOPath( TeldaDex.TeldaDexController.UOPathSelectoCurrentFolder );
+			TeldaDex.TeldaDexController.SetUOPath( TeldaDex.TeldaDexController.UOPathSelectorCurrentFolder );
 			TeldaDex.TeldaDexController.SetCurrentWebApp( Browser );
 		}
 	}

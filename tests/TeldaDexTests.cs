@@ -113,7 +113,7 @@ public class TeldaDexTests
 	{
 		TeldaDexController.AcceptTOS();
 		Show( typeof( UOPathWebApp ) );
-		TeldaDexController.UOPathSelectoCurrentFolder = dir;
+		TeldaDexController.UOPathSelectorCurrentFolder = dir;
 		Answer( () => browser.invokeEvent( 2 ) );
 		Assert.Contains( "TeldaDex ", answered );
 		Assert.IsType<UOPathWebApp>( browser.WebApp );

@@ -15,7 +15,7 @@ namespace TeldaDex
 		
 		public static string server = ConfigurationManager.AppSettings["server"];
 		public static Dictionary<string, string> info = new Dictionary<string, string>();
-		public static string UOPathSelectoCurrentFolder = "";
+		public static string UOPathSelectorCurrentFolder = "";
 		public static bool updated = false;
 		
 		public static void LoadInfo()
@@ -63,12 +63,12 @@ namespace TeldaDex
 		public static bool ShowUOPathSelectionDialog()
 		{
 			FolderBrowserDialog dialog = new FolderBrowserDialog();
-			dialog.SelectedPath = UOPathSelectoCurrentFolder;
+			dialog.SelectedPath = UOPathSelectorCurrentFolder;
 			if( dialog.ShowDialog() != DialogResult.OK )
 				return false;
 			
-			UOPathSelectoCurrentFolder = dialog.SelectedPath;
-			if( IsValidUODirectory( UOPathSelectoCurrentFolder ) )
+			UOPathSelectorCurrentFolder = dialog.SelectedPath;
+			if( IsValidUODirectory( UOPathSelectorCurrentFolder ) )
 				return true;
 			
 			MessageBox.Show( "La cartella selezionata non contiene Ultima Online.", "TeldaDex", MessageBoxButtons.OK, MessageBoxIcon.Error );
