@@ -36,9 +36,8 @@ internal class PatcherWebApp : BaseWebApp
 			
 			patcherThreadMutex = new Mutex();
 			
-			Thread thr = new Thread(new ThreadStart(Program.patcher_thread));
-			patcherThread = thr;
-			thr.Start();
+			patcherThread = new Thread(new ThreadStart(Program.patcher_thread));
+			patcherThread.Start();
 		}
 		else if(eventId == 2) // abort the patcher thread, launch the complete thread
 		{
@@ -49,8 +48,7 @@ internal class PatcherWebApp : BaseWebApp
 			if(patcherThreadMutex != null)
 				patcherThreadMutex.Dispose();
 			
-			Thread thr = new Thread(new ThreadStart(Program.patcher_complete_thread));
-			thr.Start();
+			new Thread(new ThreadStart(Program.patcher_complete_thread)).Start();
 		}
 	}
 }
